@@ -1,0 +1,23 @@
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Resources;
+
+namespace CadGlyphs
+{
+	internal sealed class EmbeddedResources
+	{
+		internal static readonly byte[] resourceBytes;
+
+		static EmbeddedResources()
+		{
+			if (resourceBytes == null)
+			{
+				Assembly executingAssembly = Assembly.GetExecutingAssembly();
+				string str = string.Format(CultureInfo.InvariantCulture.NumberFormat, "{0}.g.resources", new object[] { executingAssembly.GetName().Name });
+				Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(str);
+				resourceBytes = StreamCache.ReadAllBytes(manifestResourceStream);
+			}
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using System.IO;
+using System.Resources;
+using System.Security.Cryptography;
+
+namespace CadGlyphs
+{
+	internal sealed class StreamCache
+	{
+		private static MemoryStream firstStream;
+
+		private static MemoryStream secondStream;
+
+		private static object syncRoot;
+
+		private static int lowestValue;
+
+		private static int highestValue;
+
+		static StreamCache()
+		{
+			StreamCache.lowestValue = 2147483647;
+			StreamCache.highestValue = -2147483648;
+			StreamCache.firstStream = null;
+			StreamCache.secondStream = null;
+			StreamCache.syncRoot = new object();
+		}
+	}
+}
