@@ -177,6 +177,113 @@ namespace CadGlyphs
 			backwardEllipse.Dispose();
 		}
 
+		public Curve3d Curve()
+		{
+			return this.ellipticalArc;
+		}
+
+		public Vector3d Normal()
+		{
+			return this.ellipticalArc.Normal;
+		}
+
+		public Plane Plane()
+		{
+			return new Plane(this.ellipticalArc.Center, this.ellipticalArc.Normal);
+		}
+
+		public void TransformBy(Matrix3d transform)
+		{
+			this.ellipticalArc.TransformBy(transform);
+		}
+
+		public bool IsPlanar()
+		{
+			return CurveUtilities.EsPlana(this.Curve(), this.Plane(), this.tolerance);
+		}
+
+		public LinePointPair ProjectPoint(Point3d point)
+		{
+			return this.ProjectPoint(point, this.tolerance);
+		}
+
+		public LinePointPair ProjectPoint(Point3d point, Tolerance tol)
+		{
+			return CurveUtilities.Proyectar(this.Curve(), point, tol);
+		}
+
+		public LinePointPair[] IntersectDirection(Vector3d direction)
+		{
+			return this.IntersectDirection(direction, this.tolerance);
+		}
+
+		public LinePointPair[] IntersectDirection(Vector3d direction, Tolerance tol)
+		{
+			return CurveUtilities.TangentesPorDireccion(this.Curve(), this.Normal(), direction, tol);
+		}
+
+		public LinePointPair[] IntersectPoint(Point3d point)
+		{
+			return this.IntersectPoint(point, this.tolerance);
+		}
+
+		public LinePointPair[] IntersectPoint(Point3d point, Tolerance tol)
+		{
+			return CurveUtilities.TangentesPorPunto(this.Curve(), this.Normal(), point, tol);
+		}
+
+		public Line3d GetNormalLine(Point3d point)
+		{
+			return this.GetNormalLine(point, this.tolerance);
+		}
+
+		public Line3d GetNormalLine(Point3d point, Tolerance tol)
+		{
+			return CurveUtilities.LineaNormal(this.Curve(), this.Normal(), point, tol);
+		}
+
+		public Line3d GetTangentLine(Point3d point)
+		{
+			return this.GetTangentLine(point, this.tolerance);
+		}
+
+		public Line3d GetTangentLine(Point3d point, Tolerance tol)
+		{
+			return this.ProjectPoint(point, tol).GetLine();
+		}
+
+		public Point3d[] GetSamplePoints(int count)
+		{
+			return CurveUtilities.PuntosMuestra(this.Curve(), count);
+		}
+
+		public Point3d GetClosestPoint(Point3d point)
+		{
+			return this.GetClosestPoint(point, this.tolerance);
+		}
+
+		public Point3d GetClosestPoint(Point3d point, Tolerance tol)
+		{
+			return this.ProjectPoint(point, tol).GetPoint();
+		}
+
+		// The unit tangent of curve at point, a point on it.
+		private Vector3d TangentDirection(Point3d point, NurbCurve3d curve)
+		{
+			return CurveUtilities.TangenteEnPunto(curve, point, this.tolerance);
+		}
+
+		public Ellipse ToEllipse()
+		{
+			return this.CreateEllipse(0, 2 * Math.PI);
+		}
+
+		public Ellipse CreateEllipse(double startAngle, double endAngle)
+		{
+			EllipticalArc3d arc = this.ellipticalArc;
+			return new Ellipse(arc.Center, arc.Normal, arc.MajorAxis * arc.MajorRadius, arc.MinorRadius / arc.MajorRadius, startAngle, endAngle);
+		}
+
 		public void Dispose()
 		{
 			if (this.ellipticalArc != null)

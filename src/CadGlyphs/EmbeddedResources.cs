@@ -19,5 +19,13 @@ namespace CadGlyphs
 				resourceBytes = StreamCache.ReadAllBytes(manifestResourceStream);
 			}
 		}
+
+		internal static string GetString(int id)
+		{
+			using (ResourceSet resourceSet = new ResourceSet(new MemoryStream(EmbeddedResources.resourceBytes)))
+			{
+				return resourceSet.GetString(id.ToString(CultureInfo.InvariantCulture));
+			}
+		}
 	}
 }

@@ -24,5 +24,14 @@ namespace CadGlyphs
 			StreamCache.secondStream = null;
 			StreamCache.syncRoot = new object();
 		}
+
+		internal static byte[] ReadAllBytes(Stream stream)
+		{
+			using (MemoryStream memoryStream = new MemoryStream())
+			{
+				stream.CopyTo(memoryStream);
+				return memoryStream.ToArray();
+			}
+		}
 	}
 }

@@ -44,13 +44,37 @@ namespace CadGlyphs
 		void TransformBy(Autodesk.AutoCAD.Geometry.Matrix3d p0);
 	}
 
+	// A tangent line with its point of contact.
+	public sealed class LinePointPair
+	{
+		private Line3d line;
+
+		private Point3d point;
+
+		public LinePointPair(Line3d line, Point3d point)
+		{
+			this.line = line;
+			this.point = point;
+		}
+
+		public Line3d GetLine()
+		{
+			return this.line;
+		}
+
+		public Point3d GetPoint()
+		{
+			return this.point;
+		}
+	}
+
 	public enum CurveOption
 	{
-		Option0,			// 0
-		Option1,			// 1
-		Option2,			// 2
-		Option3,			// 3
-		Option4,			// 4
+		Ninguno,			// 0
+		Circle,			// 1
+		Ellipse,			// 2
+		General,			// 3
+		Ambos,			// 4
 		Option5,			// 5
 		Option6				// 6
 	}

@@ -104,6 +104,43 @@ namespace CadGlyphs
             Array.Copy(value.v, v, nrows * ncols);
         }
 
+        public double this[int i, int j]
+        {
+            get
+            {
+                return v[i, j];
+            }
+            set
+            {
+                v[i, j] = value;
+            }
+        }
+
+        public int NRows()
+        {
+            return nrows;
+        }
+
+        public int NCols()
+        {
+            return ncols;
+        }
+
+        public bool IsSquare()
+        {
+            return square;
+        }
+
+        public static System.ArgumentException NotSquare()
+        {
+            return new System.ArgumentException();
+        }
+
+        public static System.ArgumentException BadDimensions()
+        {
+            return new System.ArgumentException();
+        }
+
         public override bool Equals(object obj)
         {
             return RuntimeHelpers.Equals(this, obj);
@@ -156,14 +193,259 @@ namespace CadGlyphs
             }
             Solve(x, null);
         }
+
+        private int[] piv;
+
+        private void LUDecomp()
+        {
+            piv = new int[nCols];
+            det = Factor(lu, piv);
+        }
+
+        // x takes b, which Solve turns into the solution in place.
+        private void Prepare()
+        {
+            for (int i = 0; i <= nRows; i++)
+            {
+                x[i] = b[i];
+            }
+        }
+
+        private void Solve(DoubleVector result, Matrix factors)
+        {
+            int[] order = piv;
+            if (factors == null)
+            {
+                factors = new Matrix(v);
+                order = new int[nCols];
+                Factor(factors, order);
+            }
+            double[] y = new double[nCols];
+            for (int i = 0; i <= nRows; i++)
+            {
+                y[i] = result[order[i]];
+                for (int j = 0; j < i; j++)
+                {
+                    y[i] -= factors[i, j] * y[j];
+                }
+            }
+            for (int i = nRows; i >= 0; i--)
+            {
+                for (int j = i + 1; j <= nRows; j++)
+                {
+                    y[i] -= factors[i, j] * y[j];
+                }
+                y[i] /= factors[i, i];
+            }
+            for (int i = 0; i <= nRows; i++)
+            {
+                result[i] = y[i];
+            }
+        }
+
+        // L (unit diagonal, below) and U of a in place, rows swapped for the largest pivot; order
+        // takes the original row of each row; returns the determinant.
+        private static double Factor(Matrix a, int[] order)
+        {
+            int last = a.NRows() - 1;
+            double determinant = 1;
+            for (int i = 0; i <= last; i++)
+            {
+                order[i] = i;
+            }
+            for (int k = 0; k <= last; k++)
+            {
+                int p = k;
+                for (int i = k + 1; i <= last; i++)
+                {
+                    if (Math.Abs(a[i, k]) > Math.Abs(a[p, k]))
+                    {
+                        p = i;
+                    }
+                }
+                if (p != k)
+                {
+                    for (int j = 0; j <= last; j++)
+                    {
+                        double swap = a[p, j];
+                        a[p, j] = a[k, j];
+                        a[k, j] = swap;
+                    }
+                    int row = order[p];
+                    order[p] = order[k];
+                    order[k] = row;
+                    determinant = -determinant;
+                }
+                determinant *= a[k, k];
+                for (int i = k + 1; i <= last && a[k, k] != 0; i++)
+                {
+                    a[i, k] /= a[k, k];
+                    for (int j = k + 1; j <= last; j++)
+                    {
+                        a[i, j] -= a[i, k] * a[k, j];
+                    }
+                }
+            }
+            return determinant;
+        }
+    }
+    #endregion
+
+    #region DoubleVector
+    public sealed class DoubleVector
+    {
+        private double[] v;
+
+        public DoubleVector(int size)
+        {
+            v = new double[size];
+        }
+
+        public double this[int i]
+        {
+            get
+            {
+                return v[i];
+            }
+            set
+            {
+                v[i] = value;
+            }
+        }
     }
     #endregion
 
     #region CurveUtilities
+    // Lo que las cuatro curvas (ICurveGeometry) responden igual: búsquedas sobre el parámetro de la curva.
     public sealed class CurveUtilities
     {
+        private const int Muestras = 256;
+
         public CurveUtilities()
         {
+        }
+
+        // El punto más cercano a punto y su tangente: la mejor de las muestras, afinada por tercios.
+        public static LinePointPair Proyectar(Curve3d curva, Point3d punto, Tolerance tolerancia)
+        {
+            Interval intervalo = curva.GetInterval();
+            double paso = (intervalo.UpperBound - intervalo.LowerBound) / Muestras;
+            double mejor = intervalo.LowerBound;
+            for (int i = 1; i <= Muestras; i++)
+            {
+                double t = intervalo.LowerBound + i * paso;
+                if (curva.EvaluatePoint(t).DistanceTo(punto) < curva.EvaluatePoint(mejor).DistanceTo(punto))
+                {
+                    mejor = t;
+                }
+            }
+            double a = Math.Max(intervalo.LowerBound, mejor - paso);
+            double b = Math.Min(intervalo.UpperBound, mejor + paso);
+            while (curva.EvaluatePoint(a).DistanceTo(curva.EvaluatePoint(b)) > tolerancia.EqualPoint * 0.01)
+            {
+                double t1 = (2 * a + b) / 3;
+                double t2 = (a + 2 * b) / 3;
+                if (curva.EvaluatePoint(t1).DistanceTo(punto) < curva.EvaluatePoint(t2).DistanceTo(punto))
+                {
+                    b = t2;
+                }
+                else
+                {
+                    a = t1;
+                }
+            }
+            return Par(curva, (a + b) / 2);
+        }
+
+        public static Vector3d TangenteEnPunto(Curve3d curva, Point3d punto, Tolerance tolerancia)
+        {
+            return Proyectar(curva, punto, tolerancia).GetLine().Direction;
+        }
+
+        public static Line3d LineaNormal(Curve3d curva, Vector3d normal, Point3d punto, Tolerance tolerancia)
+        {
+            LinePointPair proyeccion = Proyectar(curva, punto, tolerancia);
+            return new Line3d(proyeccion.GetPoint(), normal.CrossProduct(proyeccion.GetLine().Direction));
+        }
+
+        // Las tangentes que pasan por punto: donde (punto - P(t)) x P'(t) cambia de signo.
+        public static LinePointPair[] TangentesPorPunto(Curve3d curva, Vector3d normal, Point3d punto, Tolerance tolerancia)
+        {
+            return Tangentes(curva, tolerancia, t => curva.EvaluatePoint(t).GetVectorTo(punto).CrossProduct(Tangente(curva, t)).DotProduct(normal));
+        }
+
+        // Las tangentes paralelas a direccion: donde P'(t) x direccion cambia de signo.
+        public static LinePointPair[] TangentesPorDireccion(Curve3d curva, Vector3d normal, Vector3d direccion, Tolerance tolerancia)
+        {
+            return Tangentes(curva, tolerancia, t => Tangente(curva, t).CrossProduct(direccion).DotProduct(normal));
+        }
+
+        public static Point3d[] PuntosMuestra(Curve3d curva, int cantidad)
+        {
+            Interval intervalo = curva.GetInterval();
+            Point3d[] puntos = new Point3d[cantidad];
+            for (int i = 0; i < cantidad; i++)
+            {
+                puntos[i] = curva.EvaluatePoint(intervalo.LowerBound + i * (intervalo.UpperBound - intervalo.LowerBound) / Math.Max(1, cantidad - 1));
+            }
+            return puntos;
+        }
+
+        public static bool EsPlana(Curve3d curva, Autodesk.AutoCAD.Geometry.Plane plano, Tolerance tolerancia)
+        {
+            foreach (Point3d punto in PuntosMuestra(curva, Muestras))
+            {
+                if (Math.Abs(plano.PointOnPlane.GetVectorTo(punto).DotProduct(plano.Normal)) > tolerancia.EqualPoint)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        // Un par por cada cambio de signo de funcion entre muestras, afinado por bisección.
+        private static LinePointPair[] Tangentes(Curve3d curva, Tolerance tolerancia, Func<double, double> funcion)
+        {
+            Interval intervalo = curva.GetInterval();
+            double paso = (intervalo.UpperBound - intervalo.LowerBound) / Muestras;
+            List<LinePointPair> pares = new List<LinePointPair>();
+            for (int i = 0; i < Muestras; i++)
+            {
+                double a = intervalo.LowerBound + i * paso;
+                double b = a + paso;
+                if ((funcion(a) < 0) == (funcion(b) < 0))
+                {
+                    continue;
+                }
+                while (curva.EvaluatePoint(a).DistanceTo(curva.EvaluatePoint(b)) > tolerancia.EqualPoint * 0.01)
+                {
+                    double medio = (a + b) / 2;
+                    if ((funcion(a) < 0) == (funcion(medio) < 0))
+                    {
+                        a = medio;
+                    }
+                    else
+                    {
+                        b = medio;
+                    }
+                }
+                pares.Add(Par(curva, (a + b) / 2));
+            }
+            return pares.ToArray();
+        }
+
+        private static LinePointPair Par(Curve3d curva, double t)
+        {
+            Point3d punto = curva.EvaluatePoint(t);
+            return new LinePointPair(new Line3d(punto, Tangente(curva, t)), punto);
+        }
+
+        // La dirección de la curva en t, por diferencias dentro del intervalo.
+        private static Vector3d Tangente(Curve3d curva, double t)
+        {
+            Interval intervalo = curva.GetInterval();
+            double h = (intervalo.UpperBound - intervalo.LowerBound) * 1E-08;
+            return curva.EvaluatePoint(Math.Max(intervalo.LowerBound, t - h)).GetVectorTo(curva.EvaluatePoint(Math.Min(intervalo.UpperBound, t + h))).GetNormal();
         }
     }
     #endregion
@@ -263,6 +545,11 @@ namespace CadGlyphs
         }
 
         private static Tolerance tol = new Tolerance(1E-06, 1E-06);
+
+        public static Point3d MidPoint(Point3d p1, Point3d p2)
+        {
+            return new Point3d((p1.X + p2.X) / 2, (p1.Y + p2.Y) / 2, (p1.Z + p2.Z) / 2);
+        }
     }
     #endregion
 
@@ -289,6 +576,12 @@ namespace CadGlyphs
         static Tolerance tol = new Tolerance(1E-06, 1E-06);
         static double largRad;
         static List<DbObjectHandle> er;
+    }
+    #endregion
+
+    #region DbObjectHandle
+    public sealed class DbObjectHandle
+    {
     }
     #endregion
 

@@ -92,6 +92,108 @@ namespace CadGlyphs
         }
         #endregion
 
+        #region ICurveGeometry
+        public Curve3d Curve()
+        {
+            return nurbSpline;
+        }
+
+        public Vector3d Normal()
+        {
+            return normal;
+        }
+
+        public Autodesk.AutoCAD.Geometry.Plane Plane()
+        {
+            return plano;
+        }
+
+        public void TransformBy(Matrix3d transformacion)
+        {
+            nurbSpline.TransformBy(transformacion);
+            plano.TransformBy(transformacion);
+            normal = plano.Normal;
+            puntoInicio = puntoInicio.TransformBy(transformacion);
+            puntoFinal = puntoFinal.TransformBy(transformacion);
+        }
+
+        public bool IsPlanar()
+        {
+            return CurveUtilities.EsPlana(Curve(), Plane(), tolerancia);
+        }
+
+        public LinePointPair ProjectPoint(Point3d punto)
+        {
+            return ProjectPoint(punto, tolerancia);
+        }
+
+        public LinePointPair ProjectPoint(Point3d punto, Tolerance tol)
+        {
+            return CurveUtilities.Proyectar(Curve(), punto, tol);
+        }
+
+        public LinePointPair[] IntersectDirection(Vector3d direccion)
+        {
+            return IntersectDirection(direccion, tolerancia);
+        }
+
+        public LinePointPair[] IntersectDirection(Vector3d direccion, Tolerance tol)
+        {
+            return CurveUtilities.TangentesPorDireccion(Curve(), Normal(), direccion, tol);
+        }
+
+        public LinePointPair[] IntersectPoint(Point3d punto)
+        {
+            return IntersectPoint(punto, tolerancia);
+        }
+
+        public LinePointPair[] IntersectPoint(Point3d punto, Tolerance tol)
+        {
+            return CurveUtilities.TangentesPorPunto(Curve(), Normal(), punto, tol);
+        }
+
+        public Line3d GetNormalLine(Point3d punto)
+        {
+            return GetNormalLine(punto, tolerancia);
+        }
+
+        public Line3d GetNormalLine(Point3d punto, Tolerance tol)
+        {
+            return CurveUtilities.LineaNormal(Curve(), Normal(), punto, tol);
+        }
+
+        public Line3d GetTangentLine(Point3d punto)
+        {
+            return GetTangentLine(punto, tolerancia);
+        }
+
+        public Line3d GetTangentLine(Point3d punto, Tolerance tol)
+        {
+            return ProjectPoint(punto, tol).GetLine();
+        }
+
+        public Point3d[] GetSamplePoints(int cantidad)
+        {
+            return CurveUtilities.PuntosMuestra(Curve(), cantidad);
+        }
+
+        public Point3d GetClosestPoint(Point3d punto)
+        {
+            return GetClosestPoint(punto, tolerancia);
+        }
+
+        public Point3d GetClosestPoint(Point3d punto, Tolerance tol)
+        {
+            return ProjectPoint(punto, tol).GetPoint();
+        }
+
+        private void CalcularExtremos()
+        {
+            puntoInicio = nurbSpline.EvaluatePoint(nurbSpline.StartParameter);
+            puntoFinal = nurbSpline.EvaluatePoint(nurbSpline.EndParameter);
+        }
+        #endregion
+
         #region IDisposable Members
         public void Dispose()
         {
