@@ -273,12 +273,12 @@ namespace CadGlyphs
 			return CurveUtilities.TangenteEnPunto(curve, point, this.tolerance);
 		}
 
-		public Ellipse ToEllipse()
+		private Ellipse ToEllipse()
 		{
 			return this.CreateEllipse(0, 2 * Math.PI);
 		}
 
-		public Ellipse CreateEllipse(double startAngle, double endAngle)
+		private Ellipse CreateEllipse(double startAngle, double endAngle)
 		{
 			EllipticalArc3d arc = this.ellipticalArc;
 			return new Ellipse(arc.Center, arc.Normal, arc.MajorAxis * arc.MajorRadius, arc.MinorRadius / arc.MajorRadius, startAngle, endAngle);
