@@ -101,8 +101,6 @@ namespace Autodesk.AutoCAD.Geometry
 		public static Vector3d operator -(Vector3d vector) => vector * -1;
 
 		public static Vector3d operator *(Vector3d vector, double value) => new Vector3d(vector.X * value, vector.Y * value, vector.Z * value);
-
-		public static Vector3d operator *(double value, Vector3d vector) => vector * value;
 	}
 
 	public struct Tolerance
