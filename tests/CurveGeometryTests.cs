@@ -47,8 +47,9 @@ public class CurveGeometryTests
 	}
 
 	[Fact]
-	public void EllipseArcHandleFromConjugateSemiDiameters()
+	public void EllipseArcHandleFromAxesOrConjugateSemiDiameters()
 	{
+		TangentArcSolverTests.AssertTheEllipse(new EllipseArcHandle(TangentArcSolverTests.Center, TangentArcSolverTests.Major, TangentArcSolverTests.Minor, 5, 2).Curve());
 		TangentArcSolverTests.AssertTheEllipse(new EllipseArcHandle(TangentArcSolverTests.At(0.3), TangentArcSolverTests.At(0.3 + Math.PI), TangentArcSolverTests.At(0.3 + Math.PI / 2)).Curve());
 		ArgumentException error = Assert.Throws<ArgumentException>(() => new EllipseArcHandle(new Point3d(0, 0, 0), new Point3d(2, 0, 0), new Point3d(3, 0, 0)));
 		Assert.Equal("Los tres puntos no dan dos semidiámetros conjugados de una elipse.", error.Message);

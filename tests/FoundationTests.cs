@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
 using CadGlyphs;
@@ -19,7 +20,22 @@ public class FoundationTests
 		Assert.Equal(1.5, new Matrix(3, 3, 1.5)[2, 2]);
 		Assert.Throws<ArgumentOutOfRangeException>(() => new Matrix(0, 2));
 		Assert.Throws<ArgumentOutOfRangeException>(() => new Matrix(2, 101));
-		Assert.Throws<ArgumentException>(() => new MatrixSolver(wide, true));
+		Assert.Throws<ArgumentException>(() => new MatrixSolver(wide, new DoubleVector(2), true));
+	}
+
+	// 2·x0 + x1 = 4 and x1 = 1, the first row needing a swap, solved on the kept factors and on fresh ones.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void MatrixSolverSolvesItsSystem(bool factor)
+	{
+		DoubleVector rhs = new DoubleVector(2);
+		rhs[0] = 1;
+		rhs[1] = 4;
+		MatrixSolver solver = new MatrixSolver(new Matrix(new double[,] { { 0, 1 }, { 2, 1 } }), rhs, factor);
+		DoubleVector x = (DoubleVector)typeof(MatrixSolver).GetField("x", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(solver);
+		Assert.Equal(1.5, x[0], 9);
+		Assert.Equal(1, x[1], 9);
 	}
 
 	[Theory]

@@ -6,11 +6,11 @@ using Xunit;
 // Every form is given the conditions of one ellipse: center (3, 2), radii 5 and 2, major axis turned 0.5 rad.
 public class TangentArcSolverTests
 {
-	private static readonly Point3d Center = new Point3d(3, 2, 0);
+	internal static readonly Point3d Center = new Point3d(3, 2, 0);
 
-	private static readonly Vector3d Major = new Vector3d(Math.Cos(0.5), Math.Sin(0.5), 0);
+	internal static readonly Vector3d Major = new Vector3d(Math.Cos(0.5), Math.Sin(0.5), 0);
 
-	private static readonly Vector3d Minor = new Vector3d(-Math.Sin(0.5), Math.Cos(0.5), 0);
+	internal static readonly Vector3d Minor = new Vector3d(-Math.Sin(0.5), Math.Cos(0.5), 0);
 
 	internal static Point3d At(double t) => Center + Major * (5 * Math.Cos(t)) + Minor * (2 * Math.Sin(t));
 

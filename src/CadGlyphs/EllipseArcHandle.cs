@@ -39,7 +39,7 @@ namespace CadGlyphs
 
 		public EllipseArcHandle(Point3d center, Vector3d xVec, Vector3d yVec, double rad1, double rad2)
 		{
-			this.ellipticalArc = new EllipticalArc3d(center, xVec, yVec, rad1 * 0.5, rad2 * 0.5);
+			this.ellipticalArc = new EllipticalArc3d(center, xVec, yVec, rad1, rad2);
 			this.startAngle = 0;
 			this.endAngle = 0;
 		}

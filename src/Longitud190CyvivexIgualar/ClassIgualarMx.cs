@@ -171,7 +171,7 @@ namespace CadGlyphs
         private bool QR;
         private double det;
 
-        public MatrixSolver(Matrix matrix, bool factor)
+        public MatrixSolver(Matrix matrix, DoubleVector rhs, bool factor)
         {
             if (!matrix.IsSquare())
             {
@@ -183,7 +183,7 @@ namespace CadGlyphs
             nRows = nCols - 1;
             lu = new Matrix(v);
             x = new DoubleVector(nCols);
-            b = new DoubleVector(nCols);
+            b = rhs;
             LUDecomp();
             Prepare();
             if (factor)
