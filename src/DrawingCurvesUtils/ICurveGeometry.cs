@@ -4,44 +4,41 @@ namespace CadGlyphs
 {
 	public interface ICurveGeometry
 	{
-		[System.Runtime.CompilerServices.SpecialName]
-		Autodesk.AutoCAD.Geometry.Curve3d Curve();
+		Curve3d Curve();
 
-		[System.Runtime.CompilerServices.SpecialName]
-		Autodesk.AutoCAD.Geometry.Vector3d Normal();
+		Vector3d Normal();
 
-		[System.Runtime.CompilerServices.SpecialName]
-		Autodesk.AutoCAD.Geometry.Plane Plane();
+		Plane Plane();
 
 		bool IsPlanar();
 
-		LinePointPair ProjectPoint(Autodesk.AutoCAD.Geometry.Point3d p0);
+		LinePointPair ProjectPoint(Point3d point);
 
-		LinePointPair ProjectPoint(Autodesk.AutoCAD.Geometry.Point3d p0, Autodesk.AutoCAD.Geometry.Tolerance p1);
+		LinePointPair ProjectPoint(Point3d point, Tolerance tol);
 
-		LinePointPair[] IntersectDirection(Autodesk.AutoCAD.Geometry.Vector3d p0);
+		LinePointPair[] IntersectDirection(Vector3d direction);
 
-		LinePointPair[] IntersectDirection(Autodesk.AutoCAD.Geometry.Vector3d p0, Autodesk.AutoCAD.Geometry.Tolerance p1);
+		LinePointPair[] IntersectDirection(Vector3d direction, Tolerance tol);
 
-		LinePointPair[] IntersectPoint(Autodesk.AutoCAD.Geometry.Point3d p0);
+		LinePointPair[] IntersectPoint(Point3d point);
 
-		LinePointPair[] IntersectPoint(Autodesk.AutoCAD.Geometry.Point3d p0, Autodesk.AutoCAD.Geometry.Tolerance p1);
+		LinePointPair[] IntersectPoint(Point3d point, Tolerance tol);
 
-		Autodesk.AutoCAD.Geometry.Line3d GetNormalLine(Autodesk.AutoCAD.Geometry.Point3d p0);
+		Line3d GetNormalLine(Point3d point);
 
-		Autodesk.AutoCAD.Geometry.Line3d GetNormalLine(Autodesk.AutoCAD.Geometry.Point3d p0, Autodesk.AutoCAD.Geometry.Tolerance p1);
+		Line3d GetNormalLine(Point3d point, Tolerance tol);
 
-		Autodesk.AutoCAD.Geometry.Line3d GetTangentLine(Autodesk.AutoCAD.Geometry.Point3d p0);
+		Line3d GetTangentLine(Point3d point);
 
-		Autodesk.AutoCAD.Geometry.Line3d GetTangentLine(Autodesk.AutoCAD.Geometry.Point3d p0, Autodesk.AutoCAD.Geometry.Tolerance p1);
+		Line3d GetTangentLine(Point3d point, Tolerance tol);
 
-		Autodesk.AutoCAD.Geometry.Point3d[] GetSamplePoints(int p0);
+		Point3d[] GetSamplePoints(int count);
 
-		Autodesk.AutoCAD.Geometry.Point3d GetClosestPoint(Autodesk.AutoCAD.Geometry.Point3d p0);
+		Point3d GetClosestPoint(Point3d point);
 
-		Autodesk.AutoCAD.Geometry.Point3d GetClosestPoint(Autodesk.AutoCAD.Geometry.Point3d p0, Autodesk.AutoCAD.Geometry.Tolerance p1);
+		Point3d GetClosestPoint(Point3d point, Tolerance tol);
 
-		void TransformBy(Autodesk.AutoCAD.Geometry.Matrix3d p0);
+		void TransformBy(Matrix3d transform);
 	}
 
 	// A tangent line with its point of contact.
