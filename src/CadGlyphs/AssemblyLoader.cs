@@ -11,7 +11,7 @@ namespace CadGlyphs
 
 		static AssemblyLoader()
 		{
-			if ((object)embeddedAssembly == null)
+			if (embeddedAssembly == null)
 			{
 				Assembly executingAssembly = Assembly.GetExecutingAssembly();
 				string resourceName = string.Concat(executingAssembly.GetName().Name, ".resources");

@@ -61,7 +61,7 @@ namespace CadGlyphs
             {
                 maxsize = -1;
             }
-            v = new double[nrows - 1 + 1, ncols - 1 + 1];
+            v = new double[nrows, ncols];
             Array.Clear(v, 0, v.Length);
         }
 
@@ -72,8 +72,8 @@ namespace CadGlyphs
                 throw BadDimensions();
             }
 
-            nrows = System.Convert.ToInt32((value.GetUpperBound(0) + 1));
-            ncols = System.Convert.ToInt32((value.GetUpperBound(1) + 1));
+            nrows = value.GetUpperBound(0) + 1;
+            ncols = value.GetUpperBound(1) + 1;
             square = (ncols == nrows);
             if (square)
             {
@@ -83,7 +83,7 @@ namespace CadGlyphs
             {
                 maxsize = -1;
             }
-            v = new double[nrows - 1 + 1, ncols - 1 + 1];
+            v = new double[nrows, ncols];
             Array.Copy(value, v, nrows * ncols);
         }
 
@@ -100,7 +100,7 @@ namespace CadGlyphs
             {
                 maxsize = -1;
             }
-            v = new double[nrows - 1 + 1, ncols - 1 + 1];
+            v = new double[nrows, ncols];
             Array.Copy(value.v, v, nrows * ncols);
         }
 
@@ -763,7 +763,6 @@ namespace CadGlyphs
         public override void SetLocation(Point3d point)
         {
             thePoint = point;
-            return;
         }
         protected override void SubViewportDraw(Autodesk.AutoCAD.GraphicsInterface.ViewportDraw vd)
         {
@@ -776,18 +775,15 @@ namespace CadGlyphs
             double verticalCorrection = 1 / pt1new.X;
 
             Matrix3d matrix = vd.Viewport.EyeToWorldTransform;
-            Point3d original = default;
-            original = new Point3d((thePoint.X - halfWidth), (thePoint.Y - halfWidth), thePoint.Z);
+            Point3d original = new Point3d((thePoint.X - halfWidth), (thePoint.Y - halfWidth), thePoint.Z);
             Point3d v1corner1 = original.TransformBy(matrix);
             original = new Point3d((thePoint.X - halfWidth), (thePoint.Y + halfWidth), thePoint.Z);
             Point3d v1corner2 = original.TransformBy(matrix);
             original = new Point3d((thePoint.X + halfWidth - verticalCorrection), (thePoint.Y + halfWidth), thePoint.Z);
             Point3d v2corner = original.TransformBy(matrix);
-            bool disregard1 = default;
-            disregard1 = vd.Geometry.WorldLine(v1corner1, v1corner2);
+            vd.Geometry.WorldLine(v1corner1, v1corner2);
 
-            bool disregard2 = default;
-            disregard2 = vd.Geometry.WorldLine(v1corner2, v2corner);
+            vd.Geometry.WorldLine(v1corner2, v2corner);
             original = new Point3d((thePoint.X - halfWidth + verticalCorrection),
                 (thePoint.Y - halfWidth), thePoint.Z);
             Point3d v1corner23 = original.TransformBy(matrix);
@@ -797,11 +793,9 @@ namespace CadGlyphs
             original = new Point3d((thePoint.X + halfWidth - verticalCorrection),
                 (thePoint.Y + halfWidth - horizontalcorrection), thePoint.Z);
             Point3d v2corner3 = original.TransformBy(matrix);
-            bool disregard23 = default;
-            disregard23 = vd.Geometry.WorldLine(v1corner23, v1corner24);
+            vd.Geometry.WorldLine(v1corner23, v1corner24);
 
-            bool disregard24 = default;
-            disregard24 = vd.Geometry.WorldLine(v1corner24, v2corner3);
+            vd.Geometry.WorldLine(v1corner24, v2corner3);
 
             original = new Point3d((thePoint.X - halfWidth + verticalCorrection + verticalCorrection),
                 thePoint.Y, thePoint.Z);
@@ -811,11 +805,9 @@ namespace CadGlyphs
             Point3d v1middle2 = original.TransformBy(matrix);
             original = new Point3d(thePoint.X, (thePoint.Y - horizontalcorrection), thePoint.Z);
             Point3d v1middle3 = original.TransformBy(matrix);
-            bool disregard3 = default;
-            disregard3 = vd.Geometry.WorldLine(v1middle, thePoint.TransformBy(matrix));
+            vd.Geometry.WorldLine(v1middle, thePoint.TransformBy(matrix));
 
-            bool disregard4 = default;
-            disregard4 = vd.Geometry.WorldLine(v1middle2, v1middle3);
+            vd.Geometry.WorldLine(v1middle2, v1middle3);
         }
     }
     #endregion
@@ -841,7 +833,6 @@ namespace CadGlyphs
         public override void SetLocation(Point3d point)
         {
             thePoint = point;
-            return;
         }
         /// <summary>
         /// Draws a V with two lines
@@ -858,18 +849,15 @@ namespace CadGlyphs
             double verticalCorrection = 1 / pt1new.X;
 
             Matrix3d matrix = vd.Viewport.EyeToWorldTransform;
-            Point3d original = default;
-            original = new Point3d((thePoint.X - halfWidth), (thePoint.Y + halfWidth), thePoint.Z);
+            Point3d original = new Point3d((thePoint.X - halfWidth), (thePoint.Y + halfWidth), thePoint.Z);
             Point3d v1corner1 = original.TransformBy(matrix);
             original = new Point3d((thePoint.X), (thePoint.Y - halfWidth), thePoint.Z);
             Point3d v1middle = original.TransformBy(matrix);
             original = new Point3d((thePoint.X + halfWidth), (thePoint.Y + halfWidth), thePoint.Z);
             Point3d v2corner = original.TransformBy(matrix);
-            bool disregard1 = default;
-            disregard1 = vd.Geometry.WorldLine(v1corner1, v1middle);
+            vd.Geometry.WorldLine(v1corner1, v1middle);
 
-            bool disregard2 = default;
-            disregard2 = vd.Geometry.WorldLine(v1middle, v2corner);
+            vd.Geometry.WorldLine(v1middle, v2corner);
             // Horizontalmente desplazamos 1 pixel
             original = new Point3d((thePoint.X - halfWidth + verticalCorrection),
                 (thePoint.Y + halfWidth), thePoint.Z);
@@ -879,11 +867,9 @@ namespace CadGlyphs
             original = new Point3d((thePoint.X + halfWidth - verticalCorrection),
                 (thePoint.Y + halfWidth), thePoint.Z);
             Point3d v2corner3 = original.TransformBy(matrix);
-            bool disregard23 = default;
-            disregard23 = vd.Geometry.WorldLine(v1corner23, v1middle3);
+            vd.Geometry.WorldLine(v1corner23, v1middle3);
 
-            bool disregard24 = default;
-            disregard24 = vd.Geometry.WorldLine(v1middle3, v2corner3);
+            vd.Geometry.WorldLine(v1middle3, v2corner3);
         }
     }
     #endregion

@@ -40,8 +40,8 @@ namespace CadGlyphs
                 if (fitData.TangentsExist)
                 {
                     Vector3dCollection tangents = new Vector3dCollection(2);
-                    int ind = tangents.Add(fitData.StartTangent);
-                    int ind2 = tangents.Add(fitData.EndTangent);
+                    tangents.Add(fitData.StartTangent);
+                    tangents.Add(fitData.EndTangent);
                     nurbSpline = new NurbCurve3d(fitData.GetFitPoints(), tangents, spline.IsPeriodic);
                 }
                 else
@@ -60,7 +60,7 @@ namespace CadGlyphs
                 while (knotEnu.MoveNext())
                 {
                     double knot = knotEnu.Current;
-                    int indice = kc.Add(knot);
+                    kc.Add(knot);
                 }
                 Point3dCollection controlPoints = aux.GetControlPoints();
                 if (aux.Rational)

@@ -95,7 +95,6 @@ namespace CadGlyphs
 
 		public EllipseArcHandle(Spline circle)
 		{
-			double knot;
 			this.tolerance = new Tolerance(1E-06, 1E-06);
 			Plane plane = new Plane(circle.GetControlPointAt(0), circle.GetControlPointAt(1), circle.GetControlPointAt(2));
 			Vector3d normal = plane.Normal;
@@ -125,8 +124,8 @@ namespace CadGlyphs
 				DoubleCollectionEnumerator enumerator = knots.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					knot = enumerator.Current;
-					int knotIndex = knotCollection.Add(knot);
+					double knot = enumerator.Current;
+					knotCollection.Add(knot);
 				}
 				Point3dCollection controlPoints = nurbsDatum.GetControlPoints();
 				if (nurbsDatum.Rational)

@@ -14,7 +14,7 @@ namespace CadGlyphs
 			if (resourceBytes == null)
 			{
 				Assembly executingAssembly = Assembly.GetExecutingAssembly();
-				string str = string.Format(CultureInfo.InvariantCulture.NumberFormat, "{0}.g.resources", new object[] { executingAssembly.GetName().Name });
+				string str = string.Format(CultureInfo.InvariantCulture.NumberFormat, "{0}.g.resources", executingAssembly.GetName().Name);
 				Stream manifestResourceStream = executingAssembly.GetManifestResourceStream(str);
 				resourceBytes = StreamCache.ReadAllBytes(manifestResourceStream);
 			}
