@@ -566,7 +566,7 @@ namespace CadGlyphs
     public sealed class TaskDialogHelper
     {
 
-        private const double TWOPI = 6.2831853071795862;
+        private const double TWOPI = 2 * Math.PI;
         private static Autodesk.Windows.TaskDialogCallback callback;
         private static Autodesk.Windows.TaskDialogCallback callback2;
         private static Autodesk.Windows.TaskDialogCallback callback3;

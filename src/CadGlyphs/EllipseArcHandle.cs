@@ -6,7 +6,7 @@ namespace CadGlyphs
 {
 	public sealed partial class EllipseArcHandle : ICurveGeometry, IDisposable
 	{
-		private const double HalfPi = 1.5707963267948966;
+		private const double HalfPi = Math.PI / 2;
 
 		private double startAngle;
 

@@ -18,8 +18,8 @@ namespace CadGlyphs
 
 		static StreamCache()
 		{
-			StreamCache.lowestValue = 2147483647;
-			StreamCache.highestValue = -2147483648;
+			StreamCache.lowestValue = int.MaxValue;
+			StreamCache.highestValue = int.MinValue;
 			StreamCache.firstStream = null;
 			StreamCache.secondStream = null;
 			StreamCache.syncRoot = new object();

@@ -220,7 +220,7 @@ namespace CadGlyphs
 			double det = a.DotProduct(m.CrossProduct(b));
 			double alpha = c.DotProduct(m.CrossProduct(b)) / det, beta = a.DotProduct(c.CrossProduct(b)) / det, gamma = a.DotProduct(m.CrossProduct(c)) / det;
 			middle = m * ((alpha < 0 ? -beta : beta) / (2 * Math.Sqrt(alpha * gamma)));
-			return alpha * gamma > 0 && Math.Abs(beta) > 1E-09;
+			return alpha * gamma > 0 && Math.Abs(beta) > MathTolerances.ZeroTolerance;
 		}
 
 		private Plane DataPlane()

@@ -6,9 +6,9 @@ namespace CadGlyphs
 {
 	public sealed partial class TangentArcSolver : IDisposable
 	{
-		private const double HalfPi = 1.5707963267948966;
+		private const double HalfPi = Math.PI / 2;
 
-		private const double TwoPi = 6.283185307179586;
+		private const double TwoPi = 2 * Math.PI;
 
 		private Curve3d curve;
 

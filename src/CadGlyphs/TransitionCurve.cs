@@ -68,15 +68,15 @@ namespace CadGlyphs
 
 		public TransitionCurve(double pulse1, double width1, double period, double space12, double space23)
 		{
-			if (Math.Abs(period) < 1E-09)
+			if (Math.Abs(period) < MathTolerances.ZeroTolerance)
 			{
 				throw new ArgumentException(EmbeddedResources.GetString(701));
 			}
-			if (Math.Abs(space12) < 1E-09)
+			if (Math.Abs(space12) < MathTolerances.ZeroTolerance)
 			{
 				throw new ArgumentException(EmbeddedResources.GetString(847));
 			}
-			if (Math.Abs(space23) < 1E-09)
+			if (Math.Abs(space23) < MathTolerances.ZeroTolerance)
 			{
 				throw new ArgumentException(EmbeddedResources.GetString(968));
 			}
