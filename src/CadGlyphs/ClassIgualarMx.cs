@@ -167,7 +167,7 @@ namespace CadGlyphs
         private DoubleVector b;
         private DoubleVector x;
         private int nCols;
-        private int nRows;
+        private int lastRow;
         private bool QR;
         private double det;
 
@@ -180,7 +180,7 @@ namespace CadGlyphs
             v = new Matrix(matrix);
             QR = factor;
             nCols = v.NCols();
-            nRows = nCols - 1;
+            lastRow = nCols - 1;
             lu = new Matrix(v);
             x = new DoubleVector(nCols);
             b = rhs;
@@ -205,7 +205,7 @@ namespace CadGlyphs
         // x takes b, which Solve turns into the solution in place.
         private void Prepare()
         {
-            for (int i = 0; i <= nRows; i++)
+            for (int i = 0; i <= lastRow; i++)
             {
                 x[i] = b[i];
             }
@@ -221,7 +221,7 @@ namespace CadGlyphs
                 Factor(factors, order);
             }
             double[] y = new double[nCols];
-            for (int i = 0; i <= nRows; i++)
+            for (int i = 0; i <= lastRow; i++)
             {
                 y[i] = result[order[i]];
                 for (int j = 0; j < i; j++)
@@ -229,15 +229,15 @@ namespace CadGlyphs
                     y[i] -= factors[i, j] * y[j];
                 }
             }
-            for (int i = nRows; i >= 0; i--)
+            for (int i = lastRow; i >= 0; i--)
             {
-                for (int j = i + 1; j <= nRows; j++)
+                for (int j = i + 1; j <= lastRow; j++)
                 {
                     y[i] -= factors[i, j] * y[j];
                 }
                 y[i] /= factors[i, i];
             }
-            for (int i = 0; i <= nRows; i++)
+            for (int i = 0; i <= lastRow; i++)
             {
                 result[i] = y[i];
             }

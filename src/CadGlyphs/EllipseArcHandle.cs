@@ -93,15 +93,15 @@ namespace CadGlyphs
 			this.endAngle = 0;
 		}
 
-		public EllipseArcHandle(Spline circle)
+		public EllipseArcHandle(Spline spline)
 		{
 			this.tolerance = new Tolerance(1E-06, 1E-06);
-			Plane plane = new Plane(circle.GetControlPointAt(0), circle.GetControlPointAt(1), circle.GetControlPointAt(2));
+			Plane plane = new Plane(spline.GetControlPointAt(0), spline.GetControlPointAt(1), spline.GetControlPointAt(2));
 			Vector3d normal = plane.Normal;
 			NurbCurve3d nurbCurve3d = null;
-			if (circle.HasFitData)
+			if (spline.HasFitData)
 			{
-				FitData fitDatum = circle.FitData;
+				FitData fitDatum = spline.FitData;
 				if (fitDatum.TangentsExist)
 				{
 					Vector3dCollection tangents = new Vector3dCollection(2)
@@ -109,7 +109,7 @@ namespace CadGlyphs
 						fitDatum.StartTangent,
 						fitDatum.EndTangent
 					};
-					nurbCurve3d = new NurbCurve3d(fitDatum.GetFitPoints(), tangents, circle.IsPeriodic);
+					nurbCurve3d = new NurbCurve3d(fitDatum.GetFitPoints(), tangents, spline.IsPeriodic);
 				}
 				else
 				{
@@ -118,7 +118,7 @@ namespace CadGlyphs
 			}
 			else
 			{
-				NurbsData nurbsDatum = circle.NurbsData;
+				NurbsData nurbsDatum = spline.NurbsData;
 				DoubleCollection knots = nurbsDatum.GetKnots();
 				KnotCollection knotCollection = new KnotCollection();
 				DoubleCollectionEnumerator enumerator = knots.GetEnumerator();
@@ -161,7 +161,7 @@ namespace CadGlyphs
 			Ellipse backwardEllipse = this.CreateEllipse(secondAngle, firstAngle);
 			double forwardLength = forwardEllipse.GetDistanceAtParameter(forwardEllipse.EndParam);
 			double backwardLength = backwardEllipse.GetDistanceAtParameter(backwardEllipse.EndParam);
-			double splineLength = circle.GetDistanceAtParameter(circle.EndParam);
+			double splineLength = spline.GetDistanceAtParameter(spline.EndParam);
 			if (Math.Abs(forwardLength - splineLength) < Math.Abs(backwardLength - splineLength))
 			{
 				this.startAngle = firstAngle;
